@@ -1,0 +1,86 @@
+using System;
+using System.Text;
+using System.Windows.Forms;
+using PELDEBEX.Client.Language;
+using PELDEBEX.Library.FormLibrary;
+using PELDEBEX.Library.FormLibrary.Form;
+using PELDEBEX.Library.FormLibrary.Form.Controls.Main;
+using System.IO;
+using Utils.Common;
+using Library.FormLibrary;
+using Library.FormLibrary.Form;
+using Library.FormLibrary.File;
+
+namespace PELDEBEX.Library.ImageViewer
+{
+    public class RequestHelper
+    {
+        public enum RequestType { Load, Reset, Loading }
+
+        public string Path;
+        public int TotalSize, CurrentSize;
+        public RequestType Type;
+
+        public RequestHelper()
+        {
+            this.Type = RequestType.Reset;
+        }
+
+        public RequestHelper(string path)
+        {
+            this.Type = RequestType.Load;
+            this.Path = path;
+        }
+
+        public RequestHelper(int totalSize,int currentSize)
+        {
+            this.Type = RequestType.Loading;
+            this.TotalSize = totalSize;
+            this.CurrentSize = currentSize;
+        }
+    }
+    public class ZoomSetting
+    {
+        public ZoomMethod Method;
+        public double Factor;
+
+        public ZoomSetting()
+        {
+        }
+
+        public ZoomSetting(ZoomMethod method)
+        {
+            this.Method = method;
+            if (this.Method == ZoomMethod.ActualSize)
+            {
+                this.Factor = 100;
+            }
+        }
+
+        public ZoomSetting(ZoomMethod method,double factor)
+        {
+            this.Method = method;
+            this.Factor = factor;
+            if (this.Method == ZoomMethod.ActualSize)
+            {
+                this.Factor = 100;
+            }
+        }
+
+        public override string ToString()
+        {
+            switch (this.Method)
+            {
+                case ZoomMethod.FitPage:
+                    return LanguageService.GetString("W_Zoom_FitPage");
+                case ZoomMethod.FitWidth:
+                    return LanguageService.GetString("W_Zoom_FitWidth");
+                case ZoomMethod.ActualSize:
+                    return LanguageService.GetString("W_Zoom_ActualSize");
+                case ZoomMethod.Manual:
+                    return String.Format("W_Zoom_InPercent", this.Factor);
+            }
+            return "";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PELDEBEX.Library.ImageViewer
+{
+	public enum ZoomMethod
+	{
+		Manual,
+		FitPage,
+		FitWidth,
+		ActualSize
+	}
+}
