@@ -3,13 +3,7 @@ using System.Text;
 using System.Windows.Forms;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.Library.FormLibrary.Form;
-using PELDEBEX.Library.FormLibrary.Form.Controls.Main;
 using System.IO;
-using Utils.Common;
-using Library.FormLibrary;
-using Library.FormLibrary.Form;
-using Library.FormLibrary.File;
 
 namespace PELDEBEX.Library.ImageViewer
 {
@@ -78,7 +72,7 @@ namespace PELDEBEX.Library.ImageViewer
                 case ZoomMethod.ActualSize:
                     return LanguageService.GetString("W_Zoom_ActualSize");
                 case ZoomMethod.Manual:
-                    return String.Format("W_Zoom_InPercent", this.Factor);
+                    return String.Format(LanguageService.GetString("W_Zoom_InPercent"), this.Factor);
             }
             return "";
         }
