@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,29 @@ namespace ImageViewer.Tests
             Find<TextBox>(form, "m_txtImagePath").Text = path;
             Find<Button>(form, "m_cmdLoad").PerformClick();
             Application.DoEvents();
+        }
+
+        // chooses the entry of the combo box's list that reads so
+        public static void Choose(ToolStripComboBox comboBox, string entry)
+        {
+            comboBox.SelectedIndex = comboBox.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(entry);
+            Application.DoEvents();
+        }
+
+        public static void Click(Control parent, string name)
+        {
+            Item<ToolStripItem>(parent, name).PerformClick();
+            Application.DoEvents();
+        }
+
+        // the colour of the view's pixel, as it is painted
+        public static Color Painted(Control view, int x, int y)
+        {
+            using (Bitmap bitmap = new Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bitmap, new Rectangle(0, 0, view.Width, view.Height));
+                return bitmap.GetPixel(x, y);
+            }
         }
 
         // types into an edit item of the tool strip and presses Enter

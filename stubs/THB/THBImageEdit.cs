@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
@@ -127,12 +128,27 @@ namespace THB
 
         public void MirrorHorizontal()
         {
-            m_image.m_bitmap.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            Mirror(new Point(m_image.GetWidth(), 0), Point.Empty, new Point(m_image.GetWidth(), m_image.GetHeight()));
         }
 
         public void MirrorVertical()
         {
-            m_image.m_bitmap.RotateFlip(RotateFlipType.RotateNoneFlipY);
+            Mirror(new Point(0, m_image.GetHeight()), new Point(m_image.GetWidth(), m_image.GetHeight()), Point.Empty);
+        }
+
+        // draws the pixels anew with their upper-left, upper-right and lower-left corners at these points
+        // (libgdiplus's RotateFlip leaves them as they are for a flip alone)
+        private void Mirror(params Point[] corners)
+        {
+            Bitmap mirrored = new Bitmap(m_image.GetWidth(), m_image.GetHeight());
+            using (Graphics graphics = Graphics.FromImage(mirrored))
+            {
+                graphics.InterpolationMode = InterpolationMode.NearestNeighbor;
+                graphics.PixelOffsetMode = PixelOffsetMode.Half;
+                graphics.DrawImage(m_image.m_bitmap, corners);
+            }
+            m_image.m_bitmap.Dispose();
+            m_image.m_bitmap = mirrored;
         }
     }
 

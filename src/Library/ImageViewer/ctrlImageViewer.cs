@@ -177,7 +177,7 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_thbImgViewer.MouseDown += m_thbImg_MouseDown;
             this.m_thbImgViewer.Resize += m_thbImg_Resize;
             this.m_thbImgViewer.MouseWheel += m_thbImg_MouseWheel;
-            this.m_thbImgViewer.EventZoomFactorChanged += m_thbImg_ZoomFactorChanged;
+            this.m_thbImgViewer.EventZoomFactorChanged += delegate { m_mnuZoomCurrent.EditValue = new ZoomSetting(ZoomMethod.Manual, m_thbImgViewer.Zoom.Factor); }; // the zoom rectangle's factor is a manual zoom
             LanguageService.OnLanguageChanged += LanguageService_OnLanguageChanged;
         }
 
