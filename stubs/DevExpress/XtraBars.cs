@@ -76,7 +76,6 @@ namespace DevExpress.XtraBars
             {
                 ToolStrip toolStrip = bar.m_toolStrip;
                 toolStrip.ImageList = Images;
-                toolStrip.Font = DockWindowTabFont ?? toolStrip.Font;
                 if (bar.Appearance.Options.UseBackColor)
                     toolStrip.BackColor = bar.Appearance.BackColor;
                 foreach (LinkPersistInfo link in bar.LinksPersistInfo)

@@ -269,7 +269,7 @@ namespace THB
             SavePictures(new[] { this }, path, format);
         }
 
-        // writes every image of the array as a page of one file
+        // writes every image of the array as a page of one new file (the viewer never appends)
         public void SavePictureMultiToFile(THBArrayObject images, string path, thbImgFormat format, bool append)
         {
             SavePictures(images.m_images, path, format);
