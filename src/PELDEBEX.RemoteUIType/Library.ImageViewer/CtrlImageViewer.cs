@@ -53,10 +53,10 @@ namespace PELDEBEX.Library.ImageViewer
             idx = createBitmapImage("el_prev.bmp");
             m_bbiPrevPage.ImageIndex = idx;
 
-            idx = createBitmapImage("el_last.bmp");
+            idx = createBitmapImage("el_next.bmp");
             m_bbiNextPage.ImageIndex = idx;
 
-            idx = createBitmapImage("el_next.bmp");
+            idx = createBitmapImage("el_last.bmp");
             m_bbiPrevFrame.ImageIndex = idx;
 
             idx = createBitmapImage("el_zin.bmp");
@@ -308,7 +308,7 @@ namespace PELDEBEX.Library.ImageViewer
                     try
                     {
                         percent = Convert.ToDouble(((string)m_beeZoomOption.EditValue).TrimEnd(new char[] { ' ', '%' }));
-                        if (percent <= 10 || percent >= 2000)
+                        if (percent < 10 || percent > 2000)
                         {
                             PELDEBEXMessageBox.Show(this, LanguageService.GetString("SI.ImageViewer.PageNoOutRange"),
                                 LanguageService.GetString("SI.Kanan.Text"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -419,7 +419,38 @@ namespace PELDEBEX.Library.ImageViewer
                     m_ctrlImageViewer.Image.Dispose();
                     m_ctrlImageViewer.Image = null;
 
-                    if (img != null)
+                    if (img != null && _intMaxPageNo > 1)
+                    {
+                        //every page of a multi-page file is rotated and written back, not only the one shown
+                        using (Image pages = Image.FromStream(new MemoryStream(File.ReadAllBytes(_strCurrentScanFile))))
+                        {
+                            Bitmap[] rotated = new Bitmap[_intMaxPageNo];
+                            for (int i = 0; i < rotated.Length; i++)
+                            {
+                                pages.SelectActiveFrame(FrameDimension.Page, i);
+                                rotated[i] = new Bitmap(pages);
+                                rotated[i].SetResolution(pages.HorizontalResolution, pages.VerticalResolution);
+                                rotated[i].RotateFlip(RotateFlipType.Rotate90FlipNone);
+                            }
+
+                            EncoderParameters parameters = new EncoderParameters(1);
+                            parameters.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
+                            rotated[0].Save(_strCurrentScanFile, Array.Find(ImageCodecInfo.GetImageEncoders(), codec => codec.FormatID == pages.RawFormat.Guid), parameters);
+                            parameters.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
+                            for (int i = 1; i < rotated.Length; i++)
+                            {
+                                rotated[0].SaveAdd(rotated[i], parameters);
+                            }
+                            parameters.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.Flush);
+                            rotated[0].SaveAdd(parameters);
+
+                            foreach (Bitmap page in rotated)
+                            {
+                                page.Dispose();
+                            }
+                        }
+                    }
+                    else if (img != null)
                     {
                         img.RotateFlip(RotateFlipType.Rotate90FlipNone);
                         img.Save(_strCurrentScanFile);
@@ -584,6 +615,9 @@ namespace PELDEBEX.Library.ImageViewer
                         case PixelFormat.Format1bppIndexed:
                             this.m_barBitsPerPixel.Caption = string.Format(@"{0}: {1}", LanguageService.GetString("SI.ImageViewer.BitsPerPixel"), 1);
                             break;
+                        case PixelFormat.Format4bppIndexed:
+                            this.m_barBitsPerPixel.Caption = string.Format(@"{0}: {1}", LanguageService.GetString("SI.ImageViewer.BitsPerPixel"), 4);
+                            break;
                         case PixelFormat.Format24bppRgb:
                             this.m_barBitsPerPixel.Caption = string.Format(@"{0}: {1}", LanguageService.GetString("SI.ImageViewer.BitsPerPixel"), 24);
                             break;
@@ -703,11 +737,10 @@ namespace PELDEBEX.Library.ImageViewer
 
                     //This step will solve the problems when the image is 
                     //saved by other processes or in other file streams
-                    using (MemoryStream stream = new MemoryStream())
-                    {
-                        image.Save(stream, imageFormat);
-                        this.m_ctrlImageViewer.Image = Image.FromStream(stream);
-                    }
+                    //(the stream stays open: the image reads it again when it is cloned or saved)
+                    MemoryStream stream = new MemoryStream();
+                    image.Save(stream, imageFormat);
+                    this.m_ctrlImageViewer.Image = Image.FromStream(stream);
                 }
             }
         }
@@ -866,6 +899,10 @@ namespace PELDEBEX.Library.ImageViewer
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                LanguageService.LanguageChanged -= OnLanguageChanged;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
@@ -988,7 +1025,6 @@ namespace PELDEBEX.Library.ImageViewer
             // m_pnlScanViewer
             // 
             this.m_pnlScanViewer.BackColor = Color.White;
-            this.m_pnlScanViewer.Controls.Add(this.m_pnlBlank);
             this.m_pnlScanViewer.Controls.Add(this.m_ctrlImageViewer);
             this.m_pnlScanViewer.Dock = DockStyle.Fill;
             this.m_pnlScanViewer.Location = new Point(0, 0);
@@ -1256,6 +1292,7 @@ namespace PELDEBEX.Library.ImageViewer
             // m_pnlImage
             // 
             this.m_pnlImage.BackColor = SystemColors.Window;
+            this.m_pnlImage.Controls.Add(this.m_pnlBlank);
             this.m_pnlImage.Controls.Add(this.m_pnlScanViewer);
             this.m_pnlImage.Dock = DockStyle.Fill;
             this.m_pnlImage.Location = new Point(0, 20);
