@@ -109,8 +109,8 @@ namespace ImageViewer.Tests
                 Ui.Load(form, png);
                 ToolStripComboBox zoom = Ui.Item<ToolStripComboBox>(form, "m_mnuZoomCurrent");
                 Assert.Equal(new[] { "The zoom factor must be a number.", "Zoom" }, Ui.Message(() => Ui.Enter(zoom, "abc")));
-                Assert.Equal("The zoom factor must be greater than 10% and less than 2000%.", Ui.Message(() => Ui.Enter(zoom, "5"))[0]);
-                Assert.Equal("The zoom factor must be greater than 10% and less than 2000%.", Ui.Message(() => Ui.Enter(zoom, "2500"))[0]);
+                Assert.Equal("The zoom factor must be from 10% to 2000%.", Ui.Message(() => Ui.Enter(zoom, "5"))[0]);
+                Assert.Equal("The zoom factor must be from 10% to 2000%.", Ui.Message(() => Ui.Enter(zoom, "2500"))[0]);
                 Assert.Equal(100, Ui.View(form).Zoom.Factor);
             });
         }
@@ -154,6 +154,8 @@ namespace ImageViewer.Tests
         {
             string tiff = Ui.Image("pages.tif", "( -size 60x40 xc:red xc:lime xc:blue ) -fill black -draw \"rectangle 0,0 9,9\" -depth 8 -units PixelsPerInch -density 96");
             string png = Ui.Image("one.png", "-size 60x40 xc:red -fill black -draw \"rectangle 0,0 9,9\"");
+            string pdf = System.IO.Path.ChangeExtension(png, ".pdf");
+            Ui.Tool("img2pdf", "-o \"" + pdf + "\" \"" + png + "\" \"" + png + "\"");
             Ui.Run(form =>
             {
                 string modified = null;
@@ -172,6 +174,13 @@ namespace ImageViewer.Tests
                     Assert.NotEqual("0,0,0", Ui.Pixel(tiff, frame, 0, 0));
                 }
                 Assert.Equal("PNG 0,0,0", Ui.Tool("identify", "-format %m \"" + png + "\"") + " " + Ui.Pixel(png, 0, 59, 39));
+
+                // every page of a PDF is turned and kept
+                Ui.Load(form, pdf);
+                Ui.Click(form, "m_mnuRotate");
+                Ui.Click(form, "m_mnuPgNext");
+                Assert.Equal("2 of 2", Ui.Item<ToolStripItem>(form, "m_mnuPgCurrent").Text);
+                Assert.True(Ui.Painted(Ui.View(form), 55, 35).GetBrightness() < 0.2);
             });
         }
 

@@ -335,7 +335,7 @@ namespace PELDEBEX.Library.ImageViewer
                         m_statusBPP.Caption = "Bit Depth: 1";
                         break;
                     case thbBitsPerPixel.thb4Bits16Colors:
-                        m_statusBPP.Caption = "Bit Depth: 0";
+                        m_statusBPP.Caption = "Bit Depth: 4";
                         break;
                     case thbBitsPerPixel.thb24BitsColors:
                         m_statusBPP.Caption = "Bit Depth: 24";
@@ -1119,7 +1119,7 @@ namespace PELDEBEX.Library.ImageViewer
                         strNum = strNum.TrimEnd(' ', '%');
                         dblZoom = Convert.ToDouble(strNum);
 
-                        if (dblZoom <= 10 || dblZoom >= 2000)
+                        if (dblZoom < 10 || dblZoom > 2000)
                         {
                             PELDEBEXMessageBox.Show(this, LanguageService.GetString("Message.ImageViewer.3"),
                                 LanguageService.GetString("Message.ImageViewer.4"),
@@ -1223,7 +1223,7 @@ namespace PELDEBEX.Library.ImageViewer
         {
             try
             {
-                if (m_lastFormat == thbImgFormat.thbTiff) // tiff only converts first frame
+                if (m_lastFormat == thbImgFormat.thbTiff || m_lastFormat == thbImgFormat.thbPdf) // tiff and pdf only convert first frame
                 {
                     List<THBImageEdit> thbImages = new List<THBImageEdit>();
 
@@ -1242,12 +1242,14 @@ namespace PELDEBEX.Library.ImageViewer
                         using (THBImageEdit thbImgMulti = THBWrapper.NewTHBImageEdit())
                         {
                             thbImgMulti.FileFormatSettings.SetTIFFCompression(thbTIFFCompression.thbTIFFPackBits);
-                            THBArrayObject arrayObjs = new THBArrayObject();
-                            arrayObjs.SetSize(thbImages.Count);
-                            for (int i = 0; i < thbImages.Count; i++)
-                                arrayObjs.SetAt(i, thbImages[i].InterfaceITHBObject);
+                            using (THBArrayObject arrayObjs = new THBArrayObject())
+                            {
+                                arrayObjs.SetSize(thbImages.Count);
+                                for (int i = 0; i < thbImages.Count; i++)
+                                    arrayObjs.SetAt(i, thbImages[i].InterfaceITHBObject);
 
-                            thbImgMulti.SavePictureMultiToFile(arrayObjs, m_lastPath, m_lastFormat, false);
+                                thbImgMulti.SavePictureMultiToFile(arrayObjs, m_lastPath, m_lastFormat, false);
+                            }
                         }
                     }
                     finally

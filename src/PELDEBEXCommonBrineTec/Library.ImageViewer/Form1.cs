@@ -46,6 +46,7 @@ namespace PELDEBEX.Library.ImageViewer.Test
         {
             Process p = Process.GetCurrentProcess();
             long bytes = p.PrivateMemorySize64; 
+            p.Dispose();
             string str = Format.FormatSize(bytes);
             m_txtTotalMemory.Text               = str;
         }
