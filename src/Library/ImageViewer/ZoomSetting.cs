@@ -1,38 +1,8 @@
 using System;
-using System.Text;
-using System.Windows.Forms;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Library.FormLibrary;
-using System.IO;
 
 namespace PELDEBEX.Library.ImageViewer
 {
-    public class RequestHelper
-    {
-        public enum RequestType { Load, Reset, Loading }
-
-        public string Path;
-        public int TotalSize, CurrentSize;
-        public RequestType Type;
-
-        public RequestHelper()
-        {
-            this.Type = RequestType.Reset;
-        }
-
-        public RequestHelper(string path)
-        {
-            this.Type = RequestType.Load;
-            this.Path = path;
-        }
-
-        public RequestHelper(int totalSize,int currentSize)
-        {
-            this.Type = RequestType.Loading;
-            this.TotalSize = totalSize;
-            this.CurrentSize = currentSize;
-        }
-    }
     public class ZoomSetting
     {
         public ZoomMethod Method;
