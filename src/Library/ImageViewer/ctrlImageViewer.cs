@@ -86,24 +86,16 @@ namespace PELDEBEX.Library.ImageViewer
 
 
             //page controls
-            int intIcon = loadIcon("pg_front.ico");
-            this.m_mnuPgFront.ImageIndex = intIcon;
-            intIcon = loadIcon("pg_prev.ico");
-            this.m_mnuPgPrev.ImageIndex = intIcon;
-            intIcon = loadIcon("pg_next.ico");
-            this.m_mnuPgNext.ImageIndex = intIcon;
-            intIcon = loadIcon("pg_end.ico");
-            this.m_mnuPgLast.ImageIndex = intIcon;
+            this.m_mnuPgFront.ImageIndex = loadIcon("pg_front.ico");
+            this.m_mnuPgPrev.ImageIndex = loadIcon("pg_prev.ico");
+            this.m_mnuPgNext.ImageIndex = loadIcon("pg_next.ico");
+            this.m_mnuPgLast.ImageIndex = loadIcon("pg_end.ico");
 
             //zoom controls
-            intIcon = loadIcon("zoom_in.ico");
-            this.m_mnuZoomIn.ImageIndex = intIcon;
-            intIcon = loadIcon("zoom_out.ico");
-            this.m_mnuZoomOut.ImageIndex = intIcon;
-            intIcon = loadIcon("pan.ico");
-            this.m_mnuPan.ImageIndex = intIcon;
-            intIcon = loadIcon("rotate.ico");
-            this.m_mnuRotate.ImageIndex = intIcon;
+            this.m_mnuZoomIn.ImageIndex = loadIcon("zoom_in.ico");
+            this.m_mnuZoomOut.ImageIndex = loadIcon("zoom_out.ico");
+            this.m_mnuPan.ImageIndex = loadIcon("pan.ico");
+            this.m_mnuRotate.ImageIndex = loadIcon("rotate.ico");
 
             ZoomSetting zoomSet = new ZoomSetting(ZoomMethod.Manual, 1600);
             m_cboZoomCurrent.Items.Add(zoomSet);
@@ -425,9 +417,8 @@ namespace PELDEBEX.Library.ImageViewer
 
             m_thbImgEdit = THBWrapper.NewTHBImageEdit();
 
-            string tempStr = string.Format("{0}{1}{2}{3}{4}", PELDEBEX.Client.Global.Global.DllPath, Path.DirectorySeparatorChar, "THBMag", Path.DirectorySeparatorChar, "THBMag10.dll");
-            string thbMageMulPath = tempStr;
-            if (File.Exists(thbMageMulPath)) m_thbImgEdit.ImportExportDllAdd(thbMageMulPath, "");
+            string thbMagDllPath = string.Format("{0}{1}{2}{3}{4}", PELDEBEX.Client.Global.Global.DllPath, Path.DirectorySeparatorChar, "THBMag", Path.DirectorySeparatorChar, "THBMag10.dll");
+            if (File.Exists(thbMagDllPath)) m_thbImgEdit.ImportExportDllAdd(thbMagDllPath, "");
 
             if (m_lastFormat == thbImgFormat.thbTiff ||
                 m_lastFormat == thbImgFormat.thbPdf)
@@ -1002,8 +993,7 @@ namespace PELDEBEX.Library.ImageViewer
             if (m_thbImgEdit == null) return;
             if (m_mnuZoomCurrent.EditValue == null || m_mnuZoomCurrent.EditValue.GetType() != typeof(ZoomSetting)) return;
 
-            ZoomSetting zoomSetting;
-            zoomSetting = (ZoomSetting)m_mnuZoomCurrent.EditValue;
+            ZoomSetting zoomSetting = (ZoomSetting)m_mnuZoomCurrent.EditValue;
 
             if (zoomSetting.Method == ZoomMethod.ActualSize)
                 m_thbImgViewer.Zoom.Factor = 100;
@@ -1029,8 +1019,7 @@ namespace PELDEBEX.Library.ImageViewer
         {
             m_isUpdatingZoomCtrls = true;
             ZoomSetting zoomSetting = (ZoomSetting)m_mnuZoomCurrent.EditValue;
-            ZoomSetting zoomSet = new ZoomSetting(zoomSetting.Method, Math.Round(m_thbImgViewer.Zoom.Factor, 2));
-            m_mnuZoomCurrent.EditValue = zoomSet;
+            m_mnuZoomCurrent.EditValue = new ZoomSetting(zoomSetting.Method, Math.Round(m_thbImgViewer.Zoom.Factor, 2));
             m_isUpdatingZoomCtrls = false;
         }
 
@@ -1172,8 +1161,7 @@ namespace PELDEBEX.Library.ImageViewer
                 m_thbImgViewer.Zoom.Factor = 2000;
 
             m_pnlImage.Refresh();
-            ZoomSetting zoomSet = new ZoomSetting(ZoomMethod.Manual, m_thbImgViewer.Zoom.Factor);
-            m_mnuZoomCurrent.EditValue = zoomSet;
+            m_mnuZoomCurrent.EditValue = new ZoomSetting(ZoomMethod.Manual, m_thbImgViewer.Zoom.Factor);
             m_isUpdatingZoomCtrls = false;
         }
 
@@ -1191,8 +1179,7 @@ namespace PELDEBEX.Library.ImageViewer
                 m_thbImgViewer.Zoom.Factor -= 100;
 
             m_pnlImage.Refresh();
-            ZoomSetting zoomSet = new ZoomSetting(ZoomMethod.Manual, m_thbImgViewer.Zoom.Factor);
-            m_mnuZoomCurrent.EditValue = zoomSet;
+            m_mnuZoomCurrent.EditValue = new ZoomSetting(ZoomMethod.Manual, m_thbImgViewer.Zoom.Factor);
             m_isUpdatingZoomCtrls = false;
         }
 
@@ -1293,8 +1280,7 @@ namespace PELDEBEX.Library.ImageViewer
             {
                 m_logger.Error(ex);
 
-                string strCreatingText = LanguageService.GetString("Common.Dialog.40");
-                PELDEBEXMessageBox.Show(ex.Message, strCreatingText);
+                PELDEBEXMessageBox.Show(ex.Message, LanguageService.GetString("Common.Dialog.40"));
             }
         }
 
