@@ -47,8 +47,7 @@ namespace PELDEBEX.Library.ImageViewer.Test
             Process p = Process.GetCurrentProcess();
             long bytes = p.PrivateMemorySize64; 
             p.Dispose();
-            string str = Format.FormatSize(bytes);
-            m_txtTotalMemory.Text               = str;
+            m_txtTotalMemory.Text               = Format.FormatSize(bytes);
         }
 
         private void m_cmdLoad_Click(object sender, EventArgs e)
