@@ -25,7 +25,7 @@ namespace PELDEBEX.Library.ImageViewer
         private string _strCurrentScanFile = "";
         private int _intCurrentPageNo = 0;
         private int _intMaxPageNo = 0;
-        private bool _bIsEvnetDisabled = false;
+        private bool _bIsEventDisabled = false;
 
         private bool _bIsSetZoomEvent = false;
         private RequestHelper _helper;
@@ -46,30 +46,14 @@ namespace PELDEBEX.Library.ImageViewer
             m_dockFooter.Visible = false;
 
             #region 初始化图标
-            int idx;
-            idx = createBitmapImage("el_first.bmp");
-            m_bbiNextFrame.ImageIndex = idx;
-
-            idx = createBitmapImage("el_prev.bmp");
-            m_bbiPrevPage.ImageIndex = idx;
-
-            idx = createBitmapImage("el_next.bmp");
-            m_bbiNextPage.ImageIndex = idx;
-
-            idx = createBitmapImage("el_last.bmp");
-            m_bbiPrevFrame.ImageIndex = idx;
-
-            idx = createBitmapImage("el_zin.bmp");
-            m_bbiZoomIn.ImageIndex = idx;
-
-            idx = createBitmapImage("el_zout.bmp");
-            m_bbiZoomOut.ImageIndex = idx;
-
-            idx = createBitmapImage("el_hand.bmp");
-            m_bbiPan.ImageIndex = idx;
-
-            idx = createBitmapImage("el_rotate.bmp");
-            m_bbiRotate.ImageIndex = idx;
+            m_bbiFirstPage.ImageIndex = createBitmapImage("el_first.bmp");
+            m_bbiPrevPage.ImageIndex = createBitmapImage("el_prev.bmp");
+            m_bbiNextPage.ImageIndex = createBitmapImage("el_next.bmp");
+            m_bbiLastPage.ImageIndex = createBitmapImage("el_last.bmp");
+            m_bbiZoomIn.ImageIndex = createBitmapImage("el_zin.bmp");
+            m_bbiZoomOut.ImageIndex = createBitmapImage("el_zout.bmp");
+            m_bbiPan.ImageIndex = createBitmapImage("el_hand.bmp");
+            m_bbiRotate.ImageIndex = createBitmapImage("el_rotate.bmp");
             #endregion
 
             #region 初始化Zoom option
@@ -134,7 +118,7 @@ namespace PELDEBEX.Library.ImageViewer
             m_cbeZoomOption.Items.Add(setting);
             #endregion
 
-            _bIsEvnetDisabled = false;
+            _bIsEventDisabled = false;
             _bIsSetZoomEvent = false;
 
             m_ctrlImageViewer.Properties.ShowScrollBars = true;
@@ -149,11 +133,11 @@ namespace PELDEBEX.Library.ImageViewer
         {
             Load += new System.EventHandler(CtrlImageViewer_Load);
             m_bbiNextPage.ItemClick += new ItemClickEventHandler(m_bbiNextPage_ItemClick);
-            m_bbiNextFrame.ItemClick += new ItemClickEventHandler(m_bbiNextFrame_ItemClick);
+            m_bbiFirstPage.ItemClick += new ItemClickEventHandler(m_bbiFirstPage_ItemClick);
             m_bbiPrevPage.ItemClick += new ItemClickEventHandler(m_bbiPrevPage_ItemClick);
-            m_bbiPrevFrame.ItemClick += new ItemClickEventHandler(m_bbiPrevFrame_ItemClick);
+            m_bbiLastPage.ItemClick += new ItemClickEventHandler(m_bbiLastPage_ItemClick);
 
-            m_bbbPageNo.EditValueChanged += new System.EventHandler(m_bbbPageNo_EditValueChanged);
+            m_beePageNo.EditValueChanged += new System.EventHandler(m_beePageNo_EditValueChanged);
             m_beeZoomOption.EditValueChanged += new System.EventHandler(m_beeZoomOption_EditValueChanged);
 
             m_bbiZoomIn.ItemClick += new ItemClickEventHandler(m_bbiZoomIn_ItemClick);
@@ -227,40 +211,40 @@ namespace PELDEBEX.Library.ImageViewer
         #region 图像跳转处理
         private void m_bbiNextPage_ItemClick(object sender, ItemClickEventArgs e)
         {
-            _intCurrentPageNo = ++_intCurrentPageNo;
+            _intCurrentPageNo++;
             MakeCurrentImage(_strCurrentScanFile);
             RefreshPage();
         }
 
         private void m_bbiPrevPage_ItemClick(object sender, ItemClickEventArgs e)
         {
-            _intCurrentPageNo = --_intCurrentPageNo;
+            _intCurrentPageNo--;
             MakeCurrentImage(_strCurrentScanFile);
             RefreshPage();
         }
 
-        private void m_bbiNextFrame_ItemClick(object sender, ItemClickEventArgs e)
+        private void m_bbiFirstPage_ItemClick(object sender, ItemClickEventArgs e)
         {
             _intCurrentPageNo = 0;
             MakeCurrentImage(_strCurrentScanFile);
             RefreshPage();
         }
 
-        private void m_bbiPrevFrame_ItemClick(object sender, ItemClickEventArgs e)
+        private void m_bbiLastPage_ItemClick(object sender, ItemClickEventArgs e)
         {
             _intCurrentPageNo = _intMaxPageNo - 1;
             MakeCurrentImage(_strCurrentScanFile);
             RefreshPage();
         }
 
-        private void m_bbbPageNo_EditValueChanged(object sender, System.EventArgs e)
+        private void m_beePageNo_EditValueChanged(object sender, System.EventArgs e)
         {
-            if (this._bIsEvnetDisabled) return;
+            if (this._bIsEventDisabled) return;
 
             int newPageNo;
             try
             {
-                newPageNo = Convert.ToInt32(m_bbbPageNo.EditValue) - 1;
+                newPageNo = Convert.ToInt32(m_beePageNo.EditValue) - 1;
             }
             catch (Exception ex)
             {
@@ -504,24 +488,24 @@ namespace PELDEBEX.Library.ImageViewer
 
         private void RefreshPage()
         {
-            this._bIsEvnetDisabled = true;
+            this._bIsEventDisabled = true;
 
             if (this.m_ctrlImageViewer.Image != null)
             {
-                this.m_bbiPrevPage.Enabled = m_bbiNextFrame.Enabled = this._intCurrentPageNo > 0;
-                this.m_bbiNextPage.Enabled = m_bbiPrevFrame.Enabled = this._intCurrentPageNo < this._intMaxPageNo - 1;
-                this.m_bbbPageNo.EditValue = LanguageService.GetString("SI.ImageViewer.PageNoEFmt", this._intCurrentPageNo + 1, this._intMaxPageNo);
-                this.m_bbbPageNo.Enabled = true;
+                this.m_bbiPrevPage.Enabled = m_bbiFirstPage.Enabled = this._intCurrentPageNo > 0;
+                this.m_bbiNextPage.Enabled = m_bbiLastPage.Enabled = this._intCurrentPageNo < this._intMaxPageNo - 1;
+                this.m_beePageNo.EditValue = LanguageService.GetString("SI.ImageViewer.PageNoEFmt", this._intCurrentPageNo + 1, this._intMaxPageNo);
+                this.m_beePageNo.Enabled = true;
             }
             else
             {
-                this.m_bbiPrevPage.Enabled = m_bbiNextFrame.Enabled = false;
-                this.m_bbiNextPage.Enabled = m_bbiPrevFrame.Enabled = false;
-                this.m_bbbPageNo.EditValue = "";
-                this.m_bbbPageNo.Enabled = false;
+                this.m_bbiPrevPage.Enabled = m_bbiFirstPage.Enabled = false;
+                this.m_bbiNextPage.Enabled = m_bbiLastPage.Enabled = false;
+                this.m_beePageNo.EditValue = "";
+                this.m_beePageNo.Enabled = false;
             }
 
-            this._bIsEvnetDisabled = false;
+            this._bIsEventDisabled = false;
         }
 
         private void CleanCurrentImage()
@@ -536,7 +520,7 @@ namespace PELDEBEX.Library.ImageViewer
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(ex, "An error occurs at RemoveCurrentImage()");
+                    _logger.LogError(ex, "An error occurs at CleanCurrentImage()");
                 }
                 finally
                 {
@@ -652,7 +636,7 @@ namespace PELDEBEX.Library.ImageViewer
         private void SetLoadingImage(int totalSize, int currentSize)
         {
             this.SuspendLayout();
-            this._bIsEvnetDisabled = true;
+            this._bIsEventDisabled = true;
 
             try
             {
@@ -668,12 +652,12 @@ namespace PELDEBEX.Library.ImageViewer
                 this.m_barBitsPerPixel.Visibility = BarItemVisibility.Never;
 
                 this.m_bbiPrevPage.Enabled = false;
-                this.m_bbiNextFrame.Enabled = false;
+                this.m_bbiFirstPage.Enabled = false;
                 this.m_bbiNextPage.Enabled = false;
-                this.m_bbiPrevFrame.Enabled = false;
+                this.m_bbiLastPage.Enabled = false;
 
-                this.m_bbbPageNo.Enabled = false;
-                this.m_bbbPageNo.EditValue = "";
+                this.m_beePageNo.Enabled = false;
+                this.m_beePageNo.EditValue = "";
 
                 this.m_pnlScanViewer.Visible = false;
                 this.m_pnlBlank.Visible = true;
@@ -690,7 +674,7 @@ namespace PELDEBEX.Library.ImageViewer
             }
             finally
             {
-                this._bIsEvnetDisabled = false;
+                this._bIsEventDisabled = false;
                 this.ResumeLayout();
             }
         }
@@ -748,7 +732,7 @@ namespace PELDEBEX.Library.ImageViewer
         private void SetEmptyImage()
         {
             this.SuspendLayout();
-            this._bIsEvnetDisabled = true;
+            this._bIsEventDisabled = true;
 
             try
             {
@@ -764,12 +748,12 @@ namespace PELDEBEX.Library.ImageViewer
                 this.m_barBitsPerPixel.Visibility = BarItemVisibility.Never;
 
                 this.m_bbiPrevPage.Enabled = false;
-                this.m_bbiNextFrame.Enabled = false;
+                this.m_bbiFirstPage.Enabled = false;
                 this.m_bbiNextPage.Enabled = false;
-                this.m_bbiPrevFrame.Enabled = false;
+                this.m_bbiLastPage.Enabled = false;
 
-                this.m_bbbPageNo.Enabled = false;
-                this.m_bbbPageNo.EditValue = "";
+                this.m_beePageNo.Enabled = false;
+                this.m_beePageNo.EditValue = "";
 
                 this.m_pnlScanViewer.Visible = false;
                 this.m_lblProgress.Visible = false;
@@ -778,7 +762,7 @@ namespace PELDEBEX.Library.ImageViewer
             }
             finally
             {
-                this._bIsEvnetDisabled = false;
+                this._bIsEventDisabled = false;
                 this.ResumeLayout();
             }
         }
@@ -806,17 +790,17 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_beeZoomOption.Caption = LanguageService.GetString("SI.StillDisplay.ZoomOption.Text");
             this.m_beeZoomOption.Hint = LanguageService.GetString("SI.StillDisplay.ZoomOption.ToolTip");
 
-            this.m_bbiNextFrame.Caption = LanguageService.GetString("SI.StillDisplay.NextFrame.Text");
-            this.m_bbiNextFrame.Hint = LanguageService.GetString("SI.StillDisplay.NextFrame.ToolTip");
+            this.m_bbiFirstPage.Caption = LanguageService.GetString("SI.StillDisplay.NextFrame.Text");
+            this.m_bbiFirstPage.Hint = LanguageService.GetString("SI.StillDisplay.NextFrame.ToolTip");
 
-            this.m_bbiPrevFrame.Caption = LanguageService.GetString("SI.StillDisplay.PrevFrame.Text");
-            this.m_bbiPrevFrame.Hint = LanguageService.GetString("SI.StillDisplay.PrevFrame.ToolTip");
+            this.m_bbiLastPage.Caption = LanguageService.GetString("SI.StillDisplay.PrevFrame.Text");
+            this.m_bbiLastPage.Hint = LanguageService.GetString("SI.StillDisplay.PrevFrame.ToolTip");
 
             this.m_bbiPrevPage.Caption = LanguageService.GetString("SI.StillDisplay.PrevPage.Text");
             this.m_bbiPrevPage.Hint = LanguageService.GetString("SI.StillDisplay.PrevPage.ToolTip");
             
-            this.m_bbbPageNo.Caption = LanguageService.GetString("SI.StillDisplay.PageNo.Text");
-            this.m_bbbPageNo.Hint = LanguageService.GetString("SI.StillDisplay.PageNo.ToolTip");
+            this.m_beePageNo.Caption = LanguageService.GetString("SI.StillDisplay.PageNo.Text");
+            this.m_beePageNo.Hint = LanguageService.GetString("SI.StillDisplay.PageNo.ToolTip");
            
             this.m_bbiNextPage.Caption = LanguageService.GetString("SI.StillDisplay.NextPage.Text");
             this.m_bbiNextPage.Hint = LanguageService.GetString("SI.StillDisplay.NextPage.ToolTip");
@@ -926,12 +910,12 @@ namespace PELDEBEX.Library.ImageViewer
         private RepositoryItemComboBox m_cbeZoomOption;
         private BarButtonItem m_bbiZoomIn;
         private BarButtonItem m_bbiRotate;
-        private BarButtonItem m_bbiNextFrame;
+        private BarButtonItem m_bbiFirstPage;
         private BarButtonItem m_bbiPrevPage;
-        private BarEditItem m_bbbPageNo;
+        private BarEditItem m_beePageNo;
         private RepositoryItemTextEdit m_riPageNo;
         private BarButtonItem m_bbiNextPage;
-        private BarButtonItem m_bbiPrevFrame;
+        private BarButtonItem m_bbiLastPage;
         private Bar m_dockFooter;
         private BarStaticItem m_barFileSize;
         private BarStaticItem m_barBitsPerPixel;
@@ -962,12 +946,12 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_cbeZoomOption = new RepositoryItemComboBox();
             this.m_bbiZoomIn = new BarButtonItem();
             this.m_bbiRotate = new BarButtonItem();
-            this.m_bbiNextFrame = new BarButtonItem();
+            this.m_bbiFirstPage = new BarButtonItem();
             this.m_bbiPrevPage = new BarButtonItem();
-            this.m_bbbPageNo = new BarEditItem();
+            this.m_beePageNo = new BarEditItem();
             this.m_riPageNo = new RepositoryItemTextEdit();
             this.m_bbiNextPage = new BarButtonItem();
-            this.m_bbiPrevFrame = new BarButtonItem();
+            this.m_bbiLastPage = new BarButtonItem();
             this.m_dockFooter = new Bar();
             this.m_barFileSize = new BarStaticItem();
             this.m_barBitsPerPixel = new BarStaticItem();
@@ -1064,9 +1048,9 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_barManager.Items.AddRange(new BarItem[] {
             this.m_bbiNextPage,
             this.m_bbiPrevPage,
-            this.m_bbbPageNo,
-            this.m_bbiNextFrame,
-            this.m_bbiPrevFrame,
+            this.m_beePageNo,
+            this.m_bbiFirstPage,
+            this.m_bbiLastPage,
             this.m_bbiZoomIn,
             this.m_bbiZoomOut,
             this.m_beeZoomOption,
@@ -1098,11 +1082,11 @@ namespace PELDEBEX.Library.ImageViewer
             new LinkPersistInfo(this.m_beeZoomOption),
             new LinkPersistInfo(this.m_bbiZoomIn),
             new LinkPersistInfo(this.m_bbiRotate, true),
-            new LinkPersistInfo(this.m_bbiNextFrame, true),
+            new LinkPersistInfo(this.m_bbiFirstPage, true),
             new LinkPersistInfo(this.m_bbiPrevPage),
-            new LinkPersistInfo(this.m_bbbPageNo),
+            new LinkPersistInfo(this.m_beePageNo),
             new LinkPersistInfo(this.m_bbiNextPage),
-            new LinkPersistInfo(this.m_bbiPrevFrame)});
+            new LinkPersistInfo(this.m_bbiLastPage)});
             this.m_barTools.OptionsBar.UseWholeRow = true;
             this.m_barTools.Text = "Tools";
             // 
@@ -1157,13 +1141,13 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_bbiRotate.Id = 9;
             this.m_bbiRotate.Name = "m_bbiRotate";
             // 
-            // m_bbiNextFrame
+            // m_bbiFirstPage
             // 
-            this.m_bbiNextFrame.Caption = "First Page";
-            this.m_bbiNextFrame.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
-            this.m_bbiNextFrame.Hint = "Go to the first page";
-            this.m_bbiNextFrame.Id = 3;
-            this.m_bbiNextFrame.Name = "m_bbiNextFrame";
+            this.m_bbiFirstPage.Caption = "First Page";
+            this.m_bbiFirstPage.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
+            this.m_bbiFirstPage.Hint = "Go to the first page";
+            this.m_bbiFirstPage.Id = 3;
+            this.m_bbiFirstPage.Name = "m_bbiFirstPage";
             // 
             // m_bbiPrevPage
             // 
@@ -1173,15 +1157,15 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_bbiPrevPage.Id = 1;
             this.m_bbiPrevPage.Name = "m_bbiPrevPage";
             // 
-            // m_bbbPageNo
+            // m_beePageNo
             // 
-            this.m_bbbPageNo.Caption = "Page";
-            this.m_bbbPageNo.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
-            this.m_bbbPageNo.Edit = this.m_riPageNo;
-            this.m_bbbPageNo.EditWidth = 75;
-            this.m_bbbPageNo.Hint = "Page number";
-            this.m_bbbPageNo.Id = 2;
-            this.m_bbbPageNo.Name = "m_bbbPageNo";
+            this.m_beePageNo.Caption = "Page";
+            this.m_beePageNo.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
+            this.m_beePageNo.Edit = this.m_riPageNo;
+            this.m_beePageNo.EditWidth = 75;
+            this.m_beePageNo.Hint = "Page number";
+            this.m_beePageNo.Id = 2;
+            this.m_beePageNo.Name = "m_beePageNo";
             // 
             // m_riPageNo
             // 
@@ -1196,13 +1180,13 @@ namespace PELDEBEX.Library.ImageViewer
             this.m_bbiNextPage.Id = 0;
             this.m_bbiNextPage.Name = "m_bbiNextPage";
             // 
-            // m_bbiPrevFrame
+            // m_bbiLastPage
             // 
-            this.m_bbiPrevFrame.Caption = "Last Page";
-            this.m_bbiPrevFrame.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
-            this.m_bbiPrevFrame.Hint = "Go to the last page";
-            this.m_bbiPrevFrame.Id = 4;
-            this.m_bbiPrevFrame.Name = "m_bbiPrevFrame";
+            this.m_bbiLastPage.Caption = "Last Page";
+            this.m_bbiLastPage.CategoryGuid = new Guid("2e1b6a44-3d6f-4c1e-9b61-0a7d3c5e8f01");
+            this.m_bbiLastPage.Hint = "Go to the last page";
+            this.m_bbiLastPage.Id = 4;
+            this.m_bbiLastPage.Name = "m_bbiLastPage";
             // 
             // m_dockFooter
             // 
